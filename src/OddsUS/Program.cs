@@ -14,7 +14,7 @@ namespace OddsUS
 
             while (true)
             {
-                var input = Console.ReadLine();
+                var input = Console.ReadLine() ?? "q";
 
                 if (string.IsNullOrEmpty(input))
                 {

@@ -12,7 +12,7 @@ namespace OddsUS.Tests
         [Fact]
         public void ConvertsEuOddsAndRoundsToTheLadder()
         {
-            var output = Run("2.5", "2", "1.45", "2.025", "1.32", "50", "1.05", "1").Output;
+            var output = Run("2.5", "2", "1.45", "2.025", "1.32", "50", "1.05", "1", "q").Output;
 
             Assert.Contains("EU 2.5 => US 150.0 => Rounded US 150\n", output);
             Assert.Contains("EU 2 => US 100 => Rounded US 100\n", output);
@@ -27,7 +27,7 @@ namespace OddsUS.Tests
         [Fact]
         public void PrintsTheLaddersSorted()
         {
-            var line = Run("l").Output.Split('\n').Single(l => l.StartsWith("-1000, "));
+            var line = Run("l", "q").Output.Split('\n').Single(l => l.StartsWith("-1000, "));
             var ladders = line.Split(", ").Select(int.Parse).ToList();
 
             Assert.Equal(ladders.OrderBy(l => l), ladders);
@@ -38,10 +38,11 @@ namespace OddsUS.Tests
         [Fact]
         public void PromptsAgainOnWrongInputAndQuits()
         {
-            var (output, exitCode) = Run("", "abc");
+            var (output, exitCode) = Run("", "abc", "q");
 
             Assert.Equal("Welcome to odds convert!\n" + Prompt + "\n" + Prompt + "\n" + Prompt + "\nGoodbye\n", output);
             Assert.Equal(1, exitCode);
+            Assert.Equal(("Welcome to odds convert!\n" + Prompt + "\n" + Prompt + "\nGoodbye\n", 1), Run("abc"));
         }
 
         private static (string Output, int ExitCode) Run(params string[] lines)
@@ -55,11 +56,12 @@ namespace OddsUS.Tests
 
             using (var process = Process.Start(startInfo))
             {
-                process.StandardInput.Write(string.Join("\n", lines) + "\nq\n");
+                process.StandardInput.Write(string.Join("\n", lines) + "\n");
                 process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return (output, process.ExitCode);
+                var exited = process.WaitForExit(10000);
+                process.Kill();
+                Assert.True(exited);
+                return (process.StandardOutput.ReadToEnd(), process.ExitCode);
             }
         }
     }
